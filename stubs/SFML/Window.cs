@@ -1,0 +1,143 @@
+// Stand-in binding over CSFML 2.5 (libcsfml-window): only the SFML.Net members the game calls.
+using System.Runtime.InteropServices;
+using SFML.System;
+
+namespace SFML.Window
+{
+    [StructLayout(LayoutKind.Sequential)]
+    public struct VideoMode
+    {
+        public uint Width;
+        public uint Height;
+        private uint _bitsPerPixel;
+
+        public VideoMode(uint width, uint height)
+        {
+            Width = width;
+            Height = height;
+            _bitsPerPixel = 32;
+        }
+
+        public static VideoMode DesktopMode => sfVideoMode_getDesktopMode();
+
+        [DllImport(CSFML.Window)] private static extern VideoMode sfVideoMode_getDesktopMode();
+    }
+
+    [Flags]
+    public enum Styles
+    {
+        None = 0,
+        Close = 1 << 2
+    }
+
+    public static class Keyboard
+    {
+        public enum Key
+        {
+            A = 0,
+            D = 3,
+            S = 18,
+            W = 22,
+            Num1 = 27,
+            Num2 = 28,
+            Escape = 36,
+            Space = 57,
+            Enter = 58,
+            Left = 71,
+            Right = 72,
+            Up = 73,
+            Down = 74
+        }
+    }
+
+    public static class Mouse
+    {
+        public enum Button
+        {
+            Left = 0
+        }
+
+        /// <summary>
+        /// Desktop coordinates, as CSFML gives them when no window is named.
+        /// </summary>
+        public static Vector2i GetPosition() => sfMouse_getPosition(IntPtr.Zero);
+
+        public static void SetPosition(Vector2i position) => sfMouse_setPosition(position, IntPtr.Zero);
+
+        [DllImport(CSFML.Window)] private static extern Vector2i sfMouse_getPosition(IntPtr relativeTo);
+        [DllImport(CSFML.Window)] private static extern void sfMouse_setPosition(Vector2i position, IntPtr relativeTo);
+    }
+
+    public static class Joystick
+    {
+        public enum Axis
+        {
+            X = 0,
+            Y = 1,
+            PovX = 6,
+            PovY = 7
+        }
+
+        public static void Update() => sfJoystick_update();
+
+        public static bool IsConnected(uint joystick) => sfJoystick_isConnected(joystick);
+
+        public static float GetAxisPosition(uint joystick, Axis axis) => sfJoystick_getAxisPosition(joystick, axis);
+
+        [DllImport(CSFML.Window)] private static extern void sfJoystick_update();
+        [DllImport(CSFML.Window)] private static extern bool sfJoystick_isConnected(uint joystick);
+        [DllImport(CSFML.Window)] private static extern float sfJoystick_getAxisPosition(uint joystick, Axis axis);
+    }
+
+    public class KeyEventArgs : EventArgs
+    {
+        public Keyboard.Key Code;
+
+        public KeyEventArgs(Keyboard.Key code) => Code = code;
+    }
+
+    public class MouseButtonEventArgs : EventArgs
+    {
+        public Mouse.Button Button;
+
+        public MouseButtonEventArgs(Mouse.Button button) => Button = button;
+    }
+
+    public class MouseMoveEventArgs : EventArgs
+    {
+        public int X;
+        public int Y;
+
+        public MouseMoveEventArgs(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
+    }
+
+    public class JoystickButtonEventArgs : EventArgs
+    {
+        public uint JoystickId;
+        public uint Button;
+
+        public JoystickButtonEventArgs(uint joystickId, uint button)
+        {
+            JoystickId = joystickId;
+            Button = button;
+        }
+    }
+
+    public class JoystickMoveEventArgs : EventArgs
+    {
+        public uint JoystickId;
+        public Joystick.Axis Axis;
+        public float Position;
+
+        public JoystickMoveEventArgs(uint joystickId, Joystick.Axis axis, float position)
+        {
+            JoystickId = joystickId;
+            Axis = axis;
+            Position = position;
+        }
+    }
+}
