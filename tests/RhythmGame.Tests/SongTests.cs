@@ -1,5 +1,6 @@
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+[Collection("Game")]
 public class SongTests
 {
     [Fact]

@@ -1,0 +1,57 @@
+using System.Diagnostics;
+
+[Collection("Game")]
+public class StartTests
+{
+    private readonly GameFixture G;
+
+    public StartTests(GameFixture fixture) => G = fixture;
+
+    [Fact]
+    public void BuiltGameStaysOnTheStartScreenWithNothingLoggedAndExitEndsIt()
+    {
+        string log = Path.Combine(GameFixture.SrcDir, "error.log");
+        long logLength = File.Exists(log) ? new FileInfo(log).Length : 0;
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = GameFixture.SrcDir };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "RhythmGame.dll"));
+        info.Environment.Remove("SFML_JOYSTICK_FILE");
+        using Process game = Process.Start(info)!;
+        try
+        {
+            string id = "";
+            for (int i = 0; i < 100 && id == ""; i++, Thread.Sleep(100))
+            {
+                id = GameFixture.Xdotool("search", "--name", "Swingin' Beats").Split('\n')
+                    .FirstOrDefault(x => x != "" && x != G.WindowId) ?? "";
+            }
+            GameFixture.Xdotool("windowmove", "--sync", id, 0, 500);
+            Thread.Sleep(2000);
+            Assert.False(game.HasExited);
+            // The start screen's placeholder colour.
+            Assert.Contains("#203060", GameFixture.Run("import", "-window", id, "-crop", "1x1+5+5", "-depth", 8, "txt:-"));
+
+            GameFixture.Xdotool("key", "--window", id, "space");
+            Thread.Sleep(500);
+            GameFixture.Xdotool("mousemove", "--window", id, 384, 259, "click", 1);
+            Assert.True(game.WaitForExit(10000));
+            Assert.Equal(0, game.ExitCode);
+            Assert.Equal(logLength, File.Exists(log) ? new FileInfo(log).Length : 0);
+        }
+        finally
+        {
+            if (!game.HasExited) game.Kill();
+        }
+    }
+
+    [Fact]
+    public void KeyOpensTheMenuAndOnePlayerOpensTheSongList()
+    {
+        G.Do(StateManager.Instance.Info);
+        G.Key("space");
+        Assert.True(G.Until(() => G.Current == State.Menu));
+
+        G.Click(384, 130);
+        Assert.True(G.Until(() => G.Current == State.SongMenu));
+        Assert.False(GameSettings.TwoPlayers);
+    }
+}
