@@ -37,7 +37,7 @@ public class HighScoreManager
                 highScoreContents[i] += difficulty.ToString() + ":0;";
             else if (highScoreContents[i].Contains(songName) && highScoreContents[i].Contains(scoreText))
                 return int.Parse(highScoreContents[i]
-                .Split(';').First(x => x.Contains(difficulty.ToString())).Split(':')[1]);
+                .Split(';').First(x => x.Contains(scoreText)).Split(':')[1]);
         }
         File.WriteAllLines(_highScoreFile,highScoreContents);
         return 0;

@@ -44,9 +44,10 @@ public class StateManager
 
     public void StartGame()
     {
-        // The game is re-initialized before the switch, so each start begins fresh.
-        _stateInstances[State.Game].Initialize();
+        // The game is re-initialized on each start, so each start begins fresh. The switch comes
+        // first, so an Initialize that sends the player back to the song menu keeps that state.
         _currentState = State.Game;
+        _stateInstances[State.Game].Initialize();
     }
 
     public void FinishGame(List<BeatBar> players, Song song)

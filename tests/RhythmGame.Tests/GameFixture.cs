@@ -48,6 +48,38 @@ public class GameFixture
 
     public State Current => Get<State>(StateManager.Instance, "_currentState");
 
+    public List<BeatBar> Players => Get<List<BeatBar>>(Screen(State.Game), "_players");
+
+    public GameState Screen(State state) => Get<Dictionary<State, GameState>>(StateManager.Instance, "_stateInstances")[state];
+
+    /// <summary>
+    /// From the main menu to play of the song's first chart (EASY), as a player clicks it.
+    /// </summary>
+    public void StartPlay(bool twoPlayers = false)
+    {
+        Do(StateManager.Instance.Menu);
+        Click(384, twoPlayers ? 173 : 130);
+        Assert.True(Until(() => Current == State.SongMenu));
+        Click(276, 52);
+        Assert.True(Until(() => Current == State.Game));
+        // The first frame of play starts the music.
+        Frame(0);
+    }
+
+    /// <summary>
+    /// Plays until the bars' play time is exactly the given time. Each frame waits for the music,
+    /// as BeatBar does, so that every frame moves the notes.
+    /// </summary>
+    public void PlayTo(float time)
+    {
+        float playtime;
+        while ((playtime = Get<float>(Players[0], "_playtime")) < time - 1e-4f)
+        {
+            Assert.True(SpinWait.SpinUntil(() => GameSettings.Song!.Music!.PlayingOffset.AsSeconds() > playtime + 0.05f, 5000));
+            Frame(Math.Min(Step, time - playtime));
+        }
+    }
+
     /// <summary>
     /// Runs the action on the window's thread and waits for it.
     /// </summary>
@@ -89,6 +121,9 @@ public class GameFixture
     public void Click(float x, float y) => Xdotool("mousemove", "--window", WindowId, (int)x, (int)y, "click", 1);
 
     public void Key(string key) => Xdotool("key", "--window", WindowId, key);
+
+    public static string Pixel(string windowId, int x, int y) =>
+        Run("import", "-window", windowId, "-crop", $"1x1+{x}+{y}", "-depth", 8, "txt:-").Split(' ', StringSplitOptions.RemoveEmptyEntries)[^2];
 
     public void Pad(string line) => File.AppendAllText(PadFile, line + "\n");
 

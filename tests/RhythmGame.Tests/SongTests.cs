@@ -26,4 +26,24 @@ public class SongTests
         // A lane with a single beat has no gap, so the other lane's gap is taken.
         Assert.Equal(3f, song.TableList[2].BeatDiff);
     }
+
+    [Fact]
+    public void EachDifficultyReadsItsOwnHighScoreAndASavedOneIsReadBack()
+    {
+        File.WriteAllText("highScore.txt", "Other;EASY:7;\nTune;EASY_JAZZY:50;EASY:10;HARD_JAZZY:20;\n");
+        HighScoreManager scores = HighScoreManager.Instance;
+
+        Assert.Equal(10, scores.GetHighScore("Tune", Difficulty.EASY));
+        Assert.Equal(50, scores.GetHighScore("Tune", Difficulty.EASY_JAZZY));
+        Assert.Equal(0, scores.GetHighScore("Tune", Difficulty.HARD));
+        scores.SaveHighScore("Tune", Difficulty.HARD, 30);
+        Assert.Equal(30, scores.GetHighScore("Tune", Difficulty.HARD));
+        Assert.Equal(20, scores.GetHighScore("Tune", Difficulty.HARD_JAZZY));
+        Assert.Equal(7, scores.GetHighScore("Other", Difficulty.EASY));
+
+        // A song loaded afresh, as at the next start, carries its record.
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllLines(Path.Combine(dir, "hard.txt"), new[] { "1", "2" });
+        Assert.Equal(30, new Song("Tune", Directory.GetFiles(dir)).TableList[0].Highscore);
+    }
 }

@@ -24,11 +24,12 @@ public class StartTests
                 id = GameFixture.Xdotool("search", "--name", "Swingin' Beats").Split('\n')
                     .FirstOrDefault(x => x != "" && x != G.WindowId) ?? "";
             }
+            Assert.NotEqual("", id);
             GameFixture.Xdotool("windowmove", "--sync", id, 0, 500);
             Thread.Sleep(2000);
             Assert.False(game.HasExited);
             // The start screen's placeholder colour.
-            Assert.Contains("#203060", GameFixture.Run("import", "-window", id, "-crop", "1x1+5+5", "-depth", 8, "txt:-"));
+            Assert.Equal("#203060", GameFixture.Pixel(id, 5, 5));
 
             GameFixture.Xdotool("key", "--window", id, "space");
             Thread.Sleep(500);
