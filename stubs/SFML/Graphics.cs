@@ -294,33 +294,6 @@ namespace SFML.Graphics
 
     public class RenderWindow
     {
-        private enum EventType
-        {
-            Closed = 0,
-            KeyPressed = 5,
-            KeyReleased = 6,
-            MouseButtonPressed = 9,
-            MouseButtonReleased = 10,
-            MouseMoved = 11,
-            JoystickButtonPressed = 14,
-            JoystickButtonReleased = 15,
-            JoystickMoved = 16
-        }
-
-        /// <summary>
-        /// CSFML's sfEvent union: the type, then the fields of whichever event it is.
-        /// </summary>
-        [StructLayout(LayoutKind.Sequential)]
-        private struct Event
-        {
-            public EventType Type;
-            public int Field1;
-            public int Field2;
-            public int Field3;
-            private long _rest1;
-            private long _rest2;
-        }
-
         private readonly IntPtr _ptr;
 
         public event EventHandler? Closed;
@@ -370,36 +343,46 @@ namespace SFML.Graphics
         {
             while (sfRenderWindow_pollEvent(_ptr, out Event e))
             {
-                switch (e.Type)
-                {
-                    case EventType.Closed:
-                        Closed?.Invoke(this, EventArgs.Empty);
-                        break;
-                    case EventType.KeyPressed:
-                        KeyPressed?.Invoke(this, new KeyEventArgs((Keyboard.Key)e.Field1));
-                        break;
-                    case EventType.KeyReleased:
-                        KeyReleased?.Invoke(this, new KeyEventArgs((Keyboard.Key)e.Field1));
-                        break;
-                    case EventType.MouseButtonPressed:
-                        MouseButtonPressed?.Invoke(this, new MouseButtonEventArgs((Mouse.Button)e.Field1));
-                        break;
-                    case EventType.MouseButtonReleased:
-                        MouseButtonReleased?.Invoke(this, new MouseButtonEventArgs((Mouse.Button)e.Field1));
-                        break;
-                    case EventType.MouseMoved:
-                        MouseMoved?.Invoke(this, new MouseMoveEventArgs(e.Field1, e.Field2));
-                        break;
-                    case EventType.JoystickButtonPressed:
-                        JoystickButtonPressed?.Invoke(this, new JoystickButtonEventArgs((uint)e.Field1, (uint)e.Field2));
-                        break;
-                    case EventType.JoystickButtonReleased:
-                        JoystickButtonReleased?.Invoke(this, new JoystickButtonEventArgs((uint)e.Field1, (uint)e.Field2));
-                        break;
-                    case EventType.JoystickMoved:
-                        JoystickMoved?.Invoke(this, new JoystickMoveEventArgs((uint)e.Field1, (Joystick.Axis)e.Field2, BitConverter.Int32BitsToSingle(e.Field3)));
-                        break;
-                }
+                Raise(e);
+            }
+            // The pad file's events, when it stands in for the pads, come after CSFML's own.
+            while (PadFile.Events.TryDequeue(out Event e))
+            {
+                Raise(e);
+            }
+        }
+
+        private void Raise(Event e)
+        {
+            switch (e.Type)
+            {
+                case EventType.Closed:
+                    Closed?.Invoke(this, EventArgs.Empty);
+                    break;
+                case EventType.KeyPressed:
+                    KeyPressed?.Invoke(this, new KeyEventArgs((Keyboard.Key)e.Field1));
+                    break;
+                case EventType.KeyReleased:
+                    KeyReleased?.Invoke(this, new KeyEventArgs((Keyboard.Key)e.Field1));
+                    break;
+                case EventType.MouseButtonPressed:
+                    MouseButtonPressed?.Invoke(this, new MouseButtonEventArgs((Mouse.Button)e.Field1));
+                    break;
+                case EventType.MouseButtonReleased:
+                    MouseButtonReleased?.Invoke(this, new MouseButtonEventArgs((Mouse.Button)e.Field1));
+                    break;
+                case EventType.MouseMoved:
+                    MouseMoved?.Invoke(this, new MouseMoveEventArgs(e.Field1, e.Field2));
+                    break;
+                case EventType.JoystickButtonPressed:
+                    JoystickButtonPressed?.Invoke(this, new JoystickButtonEventArgs((uint)e.Field1, (uint)e.Field2));
+                    break;
+                case EventType.JoystickButtonReleased:
+                    JoystickButtonReleased?.Invoke(this, new JoystickButtonEventArgs((uint)e.Field1, (uint)e.Field2));
+                    break;
+                case EventType.JoystickMoved:
+                    JoystickMoved?.Invoke(this, new JoystickMoveEventArgs((uint)e.Field1, (Joystick.Axis)e.Field2, BitConverter.Int32BitsToSingle(e.Field3)));
+                    break;
             }
         }
 

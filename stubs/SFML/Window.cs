@@ -78,15 +78,56 @@ namespace SFML.Window
             PovY = 7
         }
 
-        public static void Update() => sfJoystick_update();
+        public static void Update()
+        {
+            if (PadFile.Path != null) PadFile.Update();
+            else sfJoystick_update();
+        }
 
-        public static bool IsConnected(uint joystick) => sfJoystick_isConnected(joystick);
+        public static bool IsConnected(uint joystick) =>
+            PadFile.Path != null ? PadFile.IsConnected(joystick) : sfJoystick_isConnected(joystick);
 
-        public static float GetAxisPosition(uint joystick, Axis axis) => sfJoystick_getAxisPosition(joystick, axis);
+        public static float GetAxisPosition(uint joystick, Axis axis) =>
+            PadFile.Path != null ? PadFile.GetAxisPosition(joystick, axis) : sfJoystick_getAxisPosition(joystick, axis);
 
         [DllImport(CSFML.Window)] private static extern void sfJoystick_update();
         [DllImport(CSFML.Window)] private static extern bool sfJoystick_isConnected(uint joystick);
         [DllImport(CSFML.Window)] private static extern float sfJoystick_getAxisPosition(uint joystick, Axis axis);
+    }
+
+    internal enum EventType
+    {
+        Closed = 0,
+        KeyPressed = 5,
+        KeyReleased = 6,
+        MouseButtonPressed = 9,
+        MouseButtonReleased = 10,
+        MouseMoved = 11,
+        JoystickButtonPressed = 14,
+        JoystickButtonReleased = 15,
+        JoystickMoved = 16
+    }
+
+    /// <summary>
+    /// CSFML's sfEvent union: the type, then the fields of whichever event it is.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct Event
+    {
+        public EventType Type;
+        public int Field1;
+        public int Field2;
+        public int Field3;
+        private long _rest1;
+        private long _rest2;
+
+        public Event(EventType type, int field1, int field2, int field3 = 0)
+        {
+            Type = type;
+            Field1 = field1;
+            Field2 = field2;
+            Field3 = field3;
+        }
     }
 
     public class KeyEventArgs : EventArgs

@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using SFML.Graphics;
 
 /// <summary>
 /// One game for all tests, built by Main's own Initialize on a window of the test run's display,
@@ -49,6 +50,8 @@ public class GameFixture
     public State Current => Get<State>(StateManager.Instance, "_currentState");
 
     public List<BeatBar> Players => Get<List<BeatBar>>(Screen(State.Game), "_players");
+
+    public string Shown(string finishedText) => Get<Text>(Screen(State.Finished), finishedText).DisplayedString;
 
     public GameState Screen(State state) => Get<Dictionary<State, GameState>>(StateManager.Instance, "_stateInstances")[state];
 
@@ -132,6 +135,9 @@ public class GameFixture
         using var stream = new FileStream("error.log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         return new StreamReader(stream).ReadToEnd();
     }
+
+    public static Command NoteCommand(BeatBar bar, string lane, int note) =>
+        Get<Command>(Get<List<Note>>(Get<Lane>(bar, lane), "_notes")[note], "_command");
 
     public static T Get<T>(object obj, string field) =>
         (T)obj.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(obj)!;

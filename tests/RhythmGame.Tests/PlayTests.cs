@@ -13,11 +13,6 @@ public class PlayTests
         { Command.LUpP1, "w" }, { Command.LLeftP1, "a" }, { Command.LDownP1, "s" }, { Command.LRightP1, "d" }
     };
 
-    private static Command NoteCommand(BeatBar bar, string lane, int note) =>
-        GameFixture.Get<Command>(GameFixture.Get<List<Note>>(GameFixture.Get<Lane>(bar, lane), "_notes")[note], "_command");
-
-    private string Shown(State state, string text) => GameFixture.Get<Text>(G.Screen(state), text).DisplayedString;
-
     [Fact]
     public void HitsAreRatedAndScoredAndAMissResetsTheCombo()
     {
@@ -27,7 +22,7 @@ public class PlayTests
 
         // The easy chart's left lane has beats at 2, 4 and 6 s, its right lane at 3, 5 and 7 s.
         G.PlayTo(2f);
-        G.Key(LeftKeys[NoteCommand(bar, "_leftLane", 0)]);
+        G.Key(LeftKeys[GameFixture.NoteCommand(bar, "_leftLane", 0)]);
         Assert.True(G.Until(() => bar.Score != 0, deltaTime: 0));
         Assert.Equal((3, 1), (bar.Score, bar.Combo));
         Assert.Equal(640, light.TextureRect.Left);
@@ -37,14 +32,14 @@ public class PlayTests
         Assert.Equal(1920, light.TextureRect.Left);
 
         G.PlayTo(4f);
-        G.Key(LeftKeys.First(x => x.Key != NoteCommand(bar, "_leftLane", 1)).Value);
+        G.Key(LeftKeys.First(x => x.Key != GameFixture.NoteCommand(bar, "_leftLane", 1)).Value);
         Assert.True(G.Until(() => bar.Score != 3, deltaTime: 0));
         Assert.Equal((4, 1), (bar.Score, bar.Combo));
         Assert.Equal(1280, light.TextureRect.Left);
         Assert.Equal("P1: 4", GameFixture.Get<Text>(GameFixture.Get<Hud>(G.Screen(State.Game), "_hud"), "_player1Score").DisplayedString);
 
         Assert.True(G.Until(() => G.Current == State.Finished, deltaTime: 0.5f));
-        Assert.Equal("P1: 4", Shown(State.Finished, "_player1Score"));
+        Assert.Equal("P1: 4", G.Shown("_player1Score"));
     }
 
     [Fact]
@@ -81,18 +76,22 @@ public class PlayTests
         G.StartPlay();
         BeatBar bar = G.Players[0];
         G.PlayTo(2f);
-        G.Key(LeftKeys[NoteCommand(bar, "_leftLane", 0)]);
+        G.Key(LeftKeys[GameFixture.NoteCommand(bar, "_leftLane", 0)]);
         Assert.True(G.Until(() => bar.Score == 3, deltaTime: 0));
         Assert.True(G.Until(() => G.Current == State.Finished, deltaTime: 0.5f));
-        Assert.Equal("New highscore: 3", Shown(State.Finished, "_highScoreTxt"));
-        Assert.Equal("", Shown(State.Finished, "_winnerTxt"));
+        Assert.Equal("New highscore: 3", G.Shown("_highScoreTxt"));
+        Assert.Equal("", G.Shown("_winnerTxt"));
         Assert.Contains("EASY:3;", File.ReadAllText("highScore.txt"));
 
         // RESTART, and a run with no hits.
         G.Click(384, 130);
         Assert.True(G.Until(() => G.Current == State.Finished, deltaTime: 0.5f));
-        Assert.Equal("Highscore: 3", Shown(State.Finished, "_highScoreTxt"));
+        Assert.Equal("Highscore: 3", G.Shown("_highScoreTxt"));
         Assert.Contains("EASY:3;", File.ReadAllText("highScore.txt"));
+
+        G.StartPlay(twoPlayers: true);
+        Assert.True(G.Until(() => G.Current == State.Finished, deltaTime: 0.5f));
+        Assert.Equal("Draw", G.Shown("_winnerTxt"));
     }
 
     [Fact]
