@@ -134,14 +134,14 @@ namespace SFML.Window
     {
         public Keyboard.Key Code;
 
-        public KeyEventArgs(Keyboard.Key code) => Code = code;
+        internal KeyEventArgs(Keyboard.Key code) => Code = code;
     }
 
     public class MouseButtonEventArgs : EventArgs
     {
         public Mouse.Button Button;
 
-        public MouseButtonEventArgs(Mouse.Button button) => Button = button;
+        internal MouseButtonEventArgs(Mouse.Button button) => Button = button;
     }
 
     public class MouseMoveEventArgs : EventArgs
@@ -149,7 +149,7 @@ namespace SFML.Window
         public int X;
         public int Y;
 
-        public MouseMoveEventArgs(int x, int y)
+        internal MouseMoveEventArgs(int x, int y)
         {
             X = x;
             Y = y;
@@ -161,7 +161,7 @@ namespace SFML.Window
         public uint JoystickId;
         public uint Button;
 
-        public JoystickButtonEventArgs(uint joystickId, uint button)
+        internal JoystickButtonEventArgs(uint joystickId, uint button)
         {
             JoystickId = joystickId;
             Button = button;
@@ -174,7 +174,7 @@ namespace SFML.Window
         public Joystick.Axis Axis;
         public float Position;
 
-        public JoystickMoveEventArgs(uint joystickId, Joystick.Axis axis, float position)
+        internal JoystickMoveEventArgs(uint joystickId, Joystick.Axis axis, float position)
         {
             JoystickId = joystickId;
             Axis = axis;

@@ -32,7 +32,8 @@ public class StartTests
             Assert.Equal("#203060", GameFixture.Pixel(id, 5, 5));
 
             GameFixture.Xdotool("key", "--window", id, "space");
-            Thread.Sleep(500);
+            // The menu's placeholder colour.
+            Assert.True(SpinWait.SpinUntil(() => GameFixture.Pixel(id, 5, 5) == "#402050", 5000));
             GameFixture.Xdotool("mousemove", "--window", id, 384, 259, "click", 1);
             Assert.True(game.WaitForExit(10000));
             Assert.Equal(0, game.ExitCode);
