@@ -42,7 +42,8 @@ public class GameFixture
             _main = new Main(false, 768, 432);
             Call(_main, "Initialize");
         });
-        WindowId = Xdotool("search", "--name", "Swingin' Beats").Trim();
+        // The game's window is the only one on the test run's display so far.
+        WindowId = Xdotool("search", "--onlyvisible", "--name", ".").Trim();
         Xdotool("windowmove", "--sync", WindowId, 0, 0);
         Xdotool("mousemove", "--window", WindowId, 1, 1);
     }

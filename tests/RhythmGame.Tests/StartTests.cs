@@ -21,7 +21,7 @@ public class StartTests
             string id = "";
             for (int i = 0; i < 100 && id == ""; i++, Thread.Sleep(100))
             {
-                id = GameFixture.Xdotool("search", "--name", "Swingin' Beats").Split('\n')
+                id = GameFixture.Xdotool("search", "--onlyvisible", "--name", ".").Split('\n')
                     .FirstOrDefault(x => x != "" && x != G.WindowId) ?? "";
             }
             Assert.NotEqual("", id);
