@@ -85,8 +85,8 @@ public class Song
         for (int i = 0; i < contents.Length; i++)
         {
             // Only the first token on a line is read, so trailing text is ignored. An empty or
-            // blank line leaves no token, and the [0] index throws.
-            if (!float.TryParse(contents[i].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[0], NumberStyles.Any, CultureInfo.InvariantCulture, out float beat))
+            // blank line leaves no token, which does not parse, so the table is dropped too.
+            if (!float.TryParse(contents[i].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault(), NumberStyles.Any, CultureInfo.InvariantCulture, out float beat))
                 return null;
 
             // Lines alternate lanes: lines 0, 2, 4 go left and lines 1, 3, 5 go right.

@@ -11,6 +11,7 @@ public class SongTests
         File.WriteAllLines(Path.Combine(dir, "easy.txt"), new[] { "1", "2", "4", "4.5" });
         File.WriteAllLines(Path.Combine(dir, "hard_jazzy.txt"), new[] { "1", "2", "4" });
         File.WriteAllLines(Path.Combine(dir, "each_beat.txt"), new[] { "1", "two" });
+        File.WriteAllLines(Path.Combine(dir, "easy_jazzy.txt"), new[] { "1", " ", "2" });
 
         Song song = new Song("Chart Rules", Directory.GetFiles(dir));
 
