@@ -15,9 +15,8 @@ public class HighScoreManager
 
     /// <summary>
     /// Each line holds one song, e.g. "Song;Easy:120;Hard:0;". Missing song lines and difficulty
-    /// entries are added with score 0, and the file is written only when nothing was found. Lines
-    /// are matched with Contains, so a song name that is part of another song's name also matches
-    /// that line.
+    /// entries are added with score 0, and the file is written only when nothing was found. A line
+    /// belongs to the song whose name comes before its first ';'.
     /// </summary>
     public int GetHighScore(string songName, Difficulty difficulty)
     {
@@ -26,16 +25,16 @@ public class HighScoreManager
             File.AppendAllText(_highScoreFile,"");
         var highScoreContents = File.ReadAllLines(_highScoreFile).ToList();
 
-        if (!highScoreContents.Any(x => x.Contains(songName)))
+        if (!highScoreContents.Any(x => x.StartsWith(songName + ";")))
             highScoreContents.Add(songName + ";");
 
         for (int i = 0; i < highScoreContents.Count; i++)
         {
             string scoreText = difficulty.ToString() + ":";
 
-            if (highScoreContents[i].Contains(songName) && !highScoreContents[i].Contains(scoreText))
+            if (highScoreContents[i].StartsWith(songName + ";") && !highScoreContents[i].Contains(scoreText))
                 highScoreContents[i] += difficulty.ToString() + ":0;";
-            else if (highScoreContents[i].Contains(songName) && highScoreContents[i].Contains(scoreText))
+            else if (highScoreContents[i].StartsWith(songName + ";") && highScoreContents[i].Contains(scoreText))
                 return int.Parse(highScoreContents[i]
                 .Split(';').First(x => x.Contains(scoreText)).Split(':')[1]);
         }
@@ -48,16 +47,16 @@ public class HighScoreManager
         // The file must already exist, or ReadAllLines throws. GetHighScore creates it.
         var highScoreContents = File.ReadAllLines(_highScoreFile).ToList();
 
-        if (!highScoreContents.Any(x => x.Contains(songName)))
+        if (!highScoreContents.Any(x => x.StartsWith(songName + ";")))
             highScoreContents.Add(songName + ";");
 
         for (int i = 0; i < highScoreContents.Count; i++)
         {
             string scoreText = difficulty.ToString() + ":";
 
-            if (highScoreContents[i].Contains(songName) && !highScoreContents[i].Contains(scoreText))
+            if (highScoreContents[i].StartsWith(songName + ";") && !highScoreContents[i].Contains(scoreText))
                 highScoreContents[i] += difficulty.ToString() + ":0;";
-            else if (highScoreContents[i].Contains(songName) && highScoreContents[i].Contains(scoreText))
+            else if (highScoreContents[i].StartsWith(songName + ";") && highScoreContents[i].Contains(scoreText))
             {
                 string[] highScores = highScoreContents[i].Split(';');
                 for (int j = 0; j < highScores.Length; j++)

@@ -31,7 +31,7 @@ public class SongTests
     [Fact]
     public void EachDifficultyReadsItsOwnHighScoreAndASavedOneIsReadBack()
     {
-        File.WriteAllText("highScore.txt", "Other;EASY:7;\nTune;EASY_JAZZY:50;EASY:10;HARD_JAZZY:20;\n");
+        File.WriteAllText("highScore.txt", "EASY Other;EASY:7;\nTune;EASY_JAZZY:50;EASY:10;HARD_JAZZY:20;\n");
         HighScoreManager scores = HighScoreManager.Instance;
 
         Assert.Equal(10, scores.GetHighScore("Tune", Difficulty.EASY));
@@ -40,7 +40,7 @@ public class SongTests
         scores.SaveHighScore("Tune", Difficulty.HARD, 30);
         Assert.Equal(30, scores.GetHighScore("Tune", Difficulty.HARD));
         Assert.Equal(20, scores.GetHighScore("Tune", Difficulty.HARD_JAZZY));
-        Assert.Equal(7, scores.GetHighScore("Other", Difficulty.EASY));
+        Assert.Equal(7, scores.GetHighScore("EASY Other", Difficulty.EASY));
 
         // A song loaded afresh, as at the next start, carries its record.
         string dir = Directory.CreateTempSubdirectory().FullName;
