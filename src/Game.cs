@@ -76,8 +76,10 @@ public class Game : GameState
     {
         _gameTime += deltaTime;
 
-        // Called every frame, which also resumes the music after a pause.
-        GameSettings.PlaySong();
+        // Called every frame until the music's length, which also resumes the music after a pause;
+        // past it the ended music is not started again during the grace below.
+        if (_gameTime < GameSettings.Song.Music.Duration.AsSeconds())
+            GameSettings.PlaySong();
 
         _players.ForEach(x => x.Update(deltaTime));
 
