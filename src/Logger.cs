@@ -8,6 +8,7 @@ public static class Logger
         // The console shows only Error and above without stack traces; the file keeps every level
         // with exceptions.
         Log.Logger = new LoggerConfiguration()
+            .MinimumLevel.Verbose()
             .WriteTo.Console(restrictedToMinimumLevel: Serilog.Events.LogEventLevel.Error, outputTemplate: "[{Timestamp:yyyy-MM-dd HH:mm:ss} {Level:u3}] {Message:lj}{NewLine}")
             .WriteTo.File("error.log", restrictedToMinimumLevel: Serilog.Events.LogEventLevel.Verbose, outputTemplate: "[{Timestamp:yyyy-MM-dd HH:mm:ss} {Level:u3}] {Message:lj}{NewLine}{Exception}")
             .CreateLogger();
