@@ -85,23 +85,23 @@ public class Finished : GameState
     /// </summary>
     public void UpdateScore(List<BeatBar> players, Song song)
     {
-        int topScore = players[0].Score;
+        int player1Score = players[0].Score;
         // In one-player mode P1's score is the only candidate for the high score, and the winner
         // and P2 texts stay empty.
-        int highscore = topScore;
-        _player1Score.DisplayedString = $"P1: {topScore}";
+        int highscore = player1Score;
+        _player1Score.DisplayedString = $"P1: {player1Score}";
 
         if (GameSettings.TwoPlayers)
         {
             var player2Score = players[1].Score;
             _player2Score.DisplayedString = $"P2: {player2Score}";
 
-            if (topScore > player2Score)
+            if (player1Score > player2Score)
             {
                 _winnerTxt.DisplayedString = "Player 1 wins!";
-                highscore = topScore;
+                highscore = player1Score;
             }
-            else if (topScore < player2Score)
+            else if (player1Score < player2Score)
             {
                 _winnerTxt.DisplayedString = "Player 2 wins!";
                 highscore = player2Score;
@@ -111,7 +111,7 @@ public class Finished : GameState
                 // A tie still offers the shared score as the high score, e.g. 120 vs 120 gives
                 // 120.
                 _winnerTxt.DisplayedString = "Draw";
-                highscore = topScore;
+                highscore = player1Score;
             }
             // Centres the winner text horizontally on its anchor; it has to be redone after each
             // string change because the bounds change with the text.

@@ -56,9 +56,8 @@ public class Pause : GameState
 
     private void AddButtons()
     {
-        // The variable name is reused, but this button is the CONTINUE action.
-        Button onePlayer = new Button("CONTINUE", new Vector2f(_bgSprite.GetGlobalBounds().Left + _bgSprite.GetGlobalBounds().Width / 2, _bgSprite.GetGlobalBounds().Top + _bgSprite.GetGlobalBounds().Height * 0.3f), new Vector2f(250, 80), Color.White, CustumColor.CURTON_RED, 30, _assetManager.GetFont("MyriadProBoldSemiExtended.ttf"), Scale);
-        onePlayer.OnClick += OnContinue;
+        Button continueGame = new Button("CONTINUE", new Vector2f(_bgSprite.GetGlobalBounds().Left + _bgSprite.GetGlobalBounds().Width / 2, _bgSprite.GetGlobalBounds().Top + _bgSprite.GetGlobalBounds().Height * 0.3f), new Vector2f(250, 80), Color.White, CustumColor.CURTON_RED, 30, _assetManager.GetFont("MyriadProBoldSemiExtended.ttf"), Scale);
+        continueGame.OnClick += OnContinue;
 
         Button restart = new Button("RESTART", new Vector2f(_bgSprite.GetGlobalBounds().Left + _bgSprite.GetGlobalBounds().Width / 2, _bgSprite.GetGlobalBounds().Top + _bgSprite.GetGlobalBounds().Height * 0.4f), new Vector2f(250, 80), Color.White, CustumColor.CURTON_RED, 30, _assetManager.GetFont("MyriadProBoldSemiExtended.ttf"), Scale);
         restart.OnClick += OnRestartGame;
@@ -70,7 +69,7 @@ public class Pause : GameState
         Button menu = new Button("MENU", new Vector2f(_bgSprite.GetGlobalBounds().Left + _bgSprite.GetGlobalBounds().Width / 2, _bgSprite.GetGlobalBounds().Top + _bgSprite.GetGlobalBounds().Height * 0.6f), new Vector2f(250, 80), Color.White, CustumColor.CURTON_RED, 30, _assetManager.GetFont("MyriadProBoldSemiExtended.ttf"), Scale);
         menu.OnClick += () => _stateManager.Menu();
 
-        _buttons.Add(onePlayer);
+        _buttons.Add(continueGame);
         _buttons.Add(restart);
         _buttons.Add(songMenu);
         _buttons.Add(menu);
