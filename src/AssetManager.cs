@@ -53,11 +53,10 @@ public class AssetManager
     {
         foreach (string songDir in Directory.GetDirectories(musicDir))
         {
-            // Songs are keyed by folder name. Every file in the folder is passed on as a chart
-            // path, with no filter by extension.
+            // Songs are keyed by folder name. Every file in the folder is passed on, with no
+            // filter by extension.
             string songName = new DirectoryInfo(songDir).Name;
-            var songChartPaths = Directory.GetFiles(songDir);
-            _songs[songName] = new Song(songName,songChartPaths);  
+            _songs[songName] = new Song(songName, Directory.GetFiles(songDir));
         }
     }
 

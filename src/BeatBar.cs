@@ -101,8 +101,8 @@ public class BeatBar : GameObject
     /// </summary>
     private IntRect GetLight(HitType hitType)
     {
-        IntRect a = new IntRect(0, 0, _lightSprite.TextureRect.Width, _lightSprite.TextureRect.Height);
-        int left = hitType switch
+        IntRect frame = new IntRect(0, 0, _lightSprite.TextureRect.Width, _lightSprite.TextureRect.Height);
+        frame.Left = hitType switch
         {
             HitType.Perfect => _lightSprite.TextureRect.Width,
             HitType.Good => 0,
@@ -110,7 +110,6 @@ public class BeatBar : GameObject
             HitType.Missed => _lightSprite.TextureRect.Width * 3,
             _ => _lightSprite.TextureRect.Left,
         };
-        a.Left = left;
-        return a;
+        return frame;
     }
 }
