@@ -31,8 +31,8 @@ public class Finished : GameState
         // Centres the scaled background in the window, so every other position here is taken from
         // its global bounds rather than from window coordinates.
         _bgSprite.Position = new Vector2f(
-            ((float)window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
-            ((float)window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
+            (window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
+            (window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
 
         AddButtons();
     }

@@ -24,8 +24,8 @@ public class Game : GameState
         _bgSprite = new Sprite(_assetManager.GetTexture("BG_1920x1080.png"));
         _bgSprite.Scale = Scale;
         _bgSprite.Position = new Vector2f(
-            ((float)window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
-            ((float)window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
+            (window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
+            (window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
 
         _hud = new Hud(_bgSprite.GetGlobalBounds(), Scale);
     }

@@ -19,8 +19,8 @@ public class Info : GameState
         _bgSprite = new Sprite(_assetManager.GetTexture("StartScreen_1920x1080.png"));
         _bgSprite.Scale = Scale;
         _bgSprite.Position = new Vector2f(
-            ((float)window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
-            ((float)window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
+            (window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
+            (window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
     }
 
     public override void Initialize()

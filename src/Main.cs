@@ -37,7 +37,7 @@ public class Main
 
         // Uses the smaller axis ratio so the 1920x1080 art fits completely while keeping its
         // shape; e.g. 1280x1024 gives min(0.667, 0.948) = 0.667.
-        _scale = (float)Math.Min((float)_window.Size.X / BG_WIDTH, (float)_window.Size.Y / BG_HEIGTH);
+        _scale = Math.Min((float)_window.Size.X / BG_WIDTH, (float)_window.Size.Y / BG_HEIGTH);
 
         this._assetManager = AssetManager.Instance;
         this._inputManager = InputManager.Instance;

@@ -24,8 +24,8 @@ public class Menu : GameState
         _bgSprite = new Sprite(_assetManager.GetTexture("BG_Menu_1920x1080.png"));
         _bgSprite.Scale = Scale;
         _bgSprite.Position = new Vector2f(
-            ((float)_window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
-            ((float)_window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
+            (_window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
+            (_window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
 
         AddButtons();
     }

@@ -22,8 +22,8 @@ public class Pause : GameState
         _bgSprite = new Sprite(_assetManager.GetTexture("BG_Menu_1920x1080.png"));
         _bgSprite.Scale = Scale;
         _bgSprite.Position = new Vector2f(
-            ((float)window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
-            ((float)window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
+            (window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
+            (window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
 
         AddButtons();
     }

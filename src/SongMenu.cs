@@ -25,8 +25,8 @@ public class SongMenu : GameState
         _bgSprite = new Sprite(_assetManager.GetTexture("BG_Empty.png"));
         _bgSprite.Scale = Scale;
         _bgSprite.Position = new Vector2f(
-            ((float)window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
-            ((float)window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
+            (window.Size.X - _bgSprite.GetGlobalBounds().Width) / 2,
+            (window.Size.Y - _bgSprite.GetGlobalBounds().Height) / 2);
 
         AddSongs();
     }
