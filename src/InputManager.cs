@@ -506,8 +506,8 @@ public class InputManager
 
     private void ChangeControllerId(ControllerId p1, ControllerId p2, InputType inputType)
     {
-        // Entries that never set PlayerType also hold 0 and are treated the same.
-        if(inputType.PlayerType == 0) inputType.ControllerId = p1;
+        // Entries that never set PlayerType also hold One, the default, and are treated the same.
+        if(inputType.PlayerType == PlayerNumber.One) inputType.ControllerId = p1;
         if(inputType.PlayerType == PlayerNumber.Two) inputType.ControllerId = p2;
     }
 
