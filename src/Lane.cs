@@ -1,8 +1,8 @@
 using SFML.Graphics;
 using SFML.System;
 /// <summary>
-/// A scrolling column of notes that fall onto a hitbox. Each frame it reports a rating for at least
-/// one note.
+/// A scrolling column of notes that fall onto a hitbox. Each frame it reports at most one rating,
+/// that of the last note rated.
 /// </summary>
 public class Lane : GameObject
 {
