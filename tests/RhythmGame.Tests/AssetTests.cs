@@ -4,9 +4,9 @@ using SFML.System;
 [Collection("Game")]
 public class AssetTests
 {
-    private readonly GameFixture G;
+    private readonly GameFixture _game;
 
-    public AssetTests(GameFixture fixture) => G = fixture;
+    public AssetTests(GameFixture fixture) => _game = fixture;
 
     [Fact]
     public void MusicAndSoundAreCachedByNameAndAnUnknownNameThrows()
@@ -26,9 +26,9 @@ public class AssetTests
     [Fact]
     public void GeometricHelpersDrawWhereTheyAreTold()
     {
-        G.Do(() =>
+        _game.Do(() =>
         {
-            RenderWindow window = GameFixture.Get<RenderWindow>(GameFixture.Get<Main>(G, "_main"), "_window");
+            RenderWindow window = GameFixture.Get<RenderWindow>(GameFixture.Get<Main>(_game, "_main"), "_window");
             window.Clear(Color.Black);
             DrawGeometric.DrawFloor(window, new Vector2f(0, 0), new Vector2i { X = 2, Y = 2 }, new Vector2i { X = 20, Y = 20 });
             DrawGeometric.DrawPath(window, new List<Vector2f> { new Vector2f(100, 100), new Vector2f(200, 100), new Vector2f(150, 200) });
@@ -37,11 +37,11 @@ public class AssetTests
         });
 
         Assert.Equal(("#FFFFFF", "#000000", "#000000", "#FFFFFF"),
-            (GameFixture.Pixel(G.WindowId, 10, 10), GameFixture.Pixel(G.WindowId, 30, 10), GameFixture.Pixel(G.WindowId, 10, 30), GameFixture.Pixel(G.WindowId, 30, 30)));
+            (GameFixture.Pixel(_game.WindowId, 10, 10), GameFixture.Pixel(_game.WindowId, 30, 10), GameFixture.Pixel(_game.WindowId, 10, 30), GameFixture.Pixel(_game.WindowId, 30, 30)));
         // A circle at each point, and the closing line from the last point to the first.
-        Assert.Equal("#FF0000", GameFixture.Pixel(G.WindowId, 150, 200));
-        Assert.Equal("#FF0000", GameFixture.Pixel(G.WindowId, 125, 150));
-        Assert.Equal("#FFDD00", GameFixture.Pixel(G.WindowId, 400, 125));
-        Assert.Equal("#000000", GameFixture.Pixel(G.WindowId, 350, 125));
+        Assert.Equal("#FF0000", GameFixture.Pixel(_game.WindowId, 150, 200));
+        Assert.Equal("#FF0000", GameFixture.Pixel(_game.WindowId, 125, 150));
+        Assert.Equal("#FFDD00", GameFixture.Pixel(_game.WindowId, 400, 125));
+        Assert.Equal("#000000", GameFixture.Pixel(_game.WindowId, 350, 125));
     }
 }

@@ -122,7 +122,7 @@ public class GameFixture
         return false;
     }
 
-    public void Click(float x, float y) => Xdotool("mousemove", "--window", WindowId, (int)x, (int)y, "click", 1);
+    public void Click(int x, int y) => Xdotool("mousemove", "--window", WindowId, x, y, "click", 1);
 
     public void Key(string key) => Xdotool("key", "--window", WindowId, key);
 

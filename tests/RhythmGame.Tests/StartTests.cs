@@ -3,9 +3,9 @@ using System.Diagnostics;
 [Collection("Game")]
 public class StartTests
 {
-    private readonly GameFixture G;
+    private readonly GameFixture _game;
 
-    public StartTests(GameFixture fixture) => G = fixture;
+    public StartTests(GameFixture fixture) => _game = fixture;
 
     [Fact]
     public void BuiltGameStaysOnTheStartScreenWithNothingLoggedAndExitEndsIt()
@@ -22,7 +22,7 @@ public class StartTests
             for (int i = 0; i < 100 && id == ""; i++, Thread.Sleep(100))
             {
                 id = GameFixture.Xdotool("search", "--onlyvisible", "--name", ".").Split('\n')
-                    .FirstOrDefault(x => x != "" && x != G.WindowId) ?? "";
+                    .FirstOrDefault(x => x != "" && x != _game.WindowId) ?? "";
             }
             Assert.NotEqual("", id);
             GameFixture.Xdotool("windowmove", "--sync", id, 0, 500);
@@ -48,12 +48,12 @@ public class StartTests
     [Fact]
     public void KeyOpensTheMenuAndOnePlayerOpensTheSongList()
     {
-        G.Do(StateManager.Instance.Info);
-        G.Key("space");
-        Assert.True(G.Until(() => G.Current == State.Menu));
+        _game.Do(StateManager.Instance.Info);
+        _game.Key("space");
+        Assert.True(_game.Until(() => _game.Current == State.Menu));
 
-        G.Click(384, 130);
-        Assert.True(G.Until(() => G.Current == State.SongMenu));
+        _game.Click(384, 130);
+        Assert.True(_game.Until(() => _game.Current == State.SongMenu));
         Assert.False(GameSettings.TwoPlayers);
     }
 }
